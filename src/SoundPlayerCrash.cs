@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class SoundPlayerCrash : MonoBehaviour 
+{
+	public GameObject collided;
+	public bool looping;
+	public static float sfxVolume = 1.0f;
+	public AudioClip sound;
+	
+	void Start () 
+	{
+	
+	}
+	
+	void OnCollisionEnter (Collision collision) 
+	{
+		// Matches by the tag of the collided object's collider, so any object with that tag
+		// triggers the sound.
+		if (collision.collider.tag == collided.collider.tag)
+		{
+			audio.PlayOneShot(sound, sfxVolume);
+		}
+		
+		// For looping sounds, a one-shot and the looping clip both start on the same contact.
+		if (looping == true && collision.collider.tag == collided.collider.tag)
+		{
+			audio.clip = sound;
+			audio.loop = true;
+			audio.volume = sfxVolume;
+			audio.Play();
+		}
+	}	
+	
+	void OnTriggerEnter (Collider collider)
+	{
+		if (collider.tag == collided.collider.tag)
+		{
+			audio.PlayOneShot(sound, sfxVolume);
+		}
+	}
+	
+	void OnCollisionExit (Collision collision)
+	{
+		// Stops on any collision exit, whatever its tag.
+		if (looping == true)
+		{
+			audio.Stop();
+		}
+	}
+}
