@@ -45,6 +45,8 @@ public class CameraTargetActual : MonoBehaviour
                 if( shakeCounter < 1.0f )
                 {
                     iTween.ShakePosition( shake.gameObject, new Vector3( 0.4f, 0.4f, 0 ), 1.0f );
+                    if( willVibrate )
+                        Handheld.Vibrate();
                     // x - (0 - shake.x) is x + shake.x: only the shake object's x jitter reaches
                     // the camera, its y is ignored.
                     transform.position = new Vector3( cameraTarget.transform.position.x - ( 0 - shake.position.x ), cameraTarget.transform.position.y, cameraTarget.transform.position.z ) + offset;
@@ -70,6 +72,8 @@ public class CameraTargetActual : MonoBehaviour
                 if( shakeCounter < 0.5f )
                 {
                     iTween.ShakePosition( shake.gameObject, new Vector3( 0.7f, 0.7f, 0 ), 0.5f );
+                    if( willVibrate )
+                        Handheld.Vibrate();
                 }
                 else
                 {

@@ -224,8 +224,7 @@ public class DragShotMoverTilt : MonoBehaviour {
 			attractPos.x = dir.x * screenPos.x * 1;
 			attractPos.y = dir.y * screenPos.y * 1;
 			
-			// Reads inverted: useMouse true aims from tilt, false from the mouse.
-			if(!useMouse){
+			if(useMouse){
 				mouseRay = Camera.main.ScreenPointToRay(Input.mousePosition);
 			}else{
 				mouseRay = Camera.main.ScreenPointToRay(attractPos);
@@ -418,6 +417,9 @@ public class DragShotMoverTilt : MonoBehaviour {
 				if(deathType == 1){
 					if(!smashStart){
 						audio.PlayOneShot(smashSound, SoundPlayerCrash.sfxVolume);
+						if(willVibrate){
+							Handheld.Vibrate();
+						}
 						smashStart = true;
 					}
 					//Mover Explodes into shards
@@ -472,6 +474,7 @@ public class DragShotMoverTilt : MonoBehaviour {
 							if(TestSpawn.spawnNotSafe){
 								
 								tempPos = Checkpoint.newSpawn.position;
+								positionHistory[1] = tempPos;
 								
 								spawnTested = true;
 
