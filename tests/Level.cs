@@ -14,9 +14,11 @@ class Level
     public readonly DragShotMoverTilt mover;
     public readonly GameObject[] shards;
 
-    public Level( int shardCount = 0 )
+    public Level( int shardCount = 0, bool vibration = false )
     {
         Reset();
+        if( vibration )
+            PlayerPrefs.SetInt( "VibLevel", 1 );
         floor = Make( "Floor", "Floor", new Vector3( 0, -0.5f, 0 ) );
         floor.AddComponent<BoxCollider>();
         floor.transform.localScale = new Vector3( 20, 1, 20 );

@@ -147,3 +147,147 @@ public class MarbleTests
         Assert.Equal( 3, DragShotMoverTilt.marbleState );
     }
 }
+
+public class CourseTests
+{
+    [Fact]
+    public void APlayerTouchMovesTheRespawnShowsTheMessageRecordsTheHalfwayTimeAndSwitchesOff()
+    {
+        Level level = new Level();
+        level.Begin();
+        Level.Run( 1 );
+        GameObject halfway = Level.Make( "Halfway" );
+        halfway.AddComponent<MessageHandlerGUI>();
+        Checkpoint checkpoint = halfway.AddComponent<Checkpoint>();
+        checkpoint.spawn = Level.Make( "Halfway Spawn" ).transform;
+        checkpoint.touchMessage = "Halfway there";
+        checkpoint.isHalfway = true;
+        Level.Send( halfway, "OnTriggerEnter", Level.Body( Level.Make( "Evil", "EvilMarbles" ) ) );
+        Assert.True( halfway.active );
+        Assert.Same( level.spawn.transform, Checkpoint.newSpawn );
+
+        Level.Send( halfway, "OnTriggerEnter", level.marble );
+        Assert.Same( checkpoint.spawn, Checkpoint.newSpawn );
+        Assert.Equal( 1.02f, MessageHandlerGUI.halfwayTime, 3 );
+        Assert.False( halfway.active );
+        Host.Frame( Level.Step );
+        Assert.Equal( new[] { "Halfway there" }, Level.Shown() );
+        Level.Run( 3 );
+        Assert.Empty( Level.Shown() );
+    }
+
+    [Fact]
+    public void DirtTintsTheMenuButtonOnTheNextLandingUnlessTheMarbleDiesFirst()
+    {
+        Level level = new Level();
+        level.Begin();
+        GameObject patch = Level.Make( "Dirt" );
+        patch.AddComponent<DirtAggregator>();
+        Level.Send( patch, "OnTriggerEnter", level.marble );
+        Assert.Equal( Color.white.r, level.menuButton.renderer.material.color.r );
+        level.Land( 0.5f );
+        Color tint = level.menuButton.renderer.material.color;
+        Assert.True( tint.r > 1 && tint.g < 1 );
+
+        Level.Send( patch, "OnTriggerEnter", level.marble );
+        GameObject pipe = Level.Make( "Pipe", "Pipe" );
+        pipe.AddComponent<BoxCollider>();
+        Level.Send( level.marble, "OnCollisionEnter", pipe );
+        Assert.Equal( 2, DirtAggregator.dirtLevel );
+        tint = level.menuButton.renderer.material.color;
+
+        Level.Send( patch, "OnTriggerEnter", level.marble );
+        GameObject spikes = Level.Make( "Spikes", "ExplodeCollider" );
+        spikes.AddComponent<BoxCollider>();
+        Level.Send( level.marble, "OnTriggerEnter", spikes );
+        Host.Frame( Level.Step );
+        level.Land( 0.5f );
+        Assert.Equal( tint.r, level.menuButton.renderer.material.color.r );
+        Assert.Equal( 2, DirtAggregator.dirtLevel );
+    }
+
+    [Theory]
+    [InlineData( true )]
+    [InlineData( false )]
+    public void TheFollowCameraShakesWhileTheMarbleIsDizzyAndVibratesOnlyWhenVibrationIsOn( bool vibration )
+    {
+        Level level = new Level( 0, vibration );
+        Transform shake = level.cam.GetComponent<CameraTargetActual>().shake;
+        level.Begin();
+        level.Land( 3 );
+        Level.Run( 0.1f );
+        Assert.NotEqual( Vector3.zero, shake.position );
+        Assert.InRange( shake.position.x, -0.4f, 0.4f );
+        Assert.InRange( level.cam.transform.position.x - level.marble.transform.position.x, -0.8f, 0.8f );
+        Assert.Equal( vibration, Host.vibrations > 0 );
+        Level.Run( 5 );
+        Assert.Equal( 1, DragShotMoverTilt.marbleState );
+        Assert.Equal( Vector3.zero, shake.position );
+        level.marble.rigidbody.velocity = Vector3.zero;
+        Level.Run( 1 );
+        Assert.InRange( Vector3.Distance( level.marble.transform.position + new Vector3( 0, 6, -6 ), level.cam.transform.position ), 0, 0.01f );
+    }
+
+    [Fact]
+    public void TheOtherCamerasFollowDescendHoldAndLendThemselvesToLines()
+    {
+        Level.Reset();
+        GameObject target = Level.Make( "Target", "Untagged", new Vector3( 1, 2, 3 ) );
+        target.AddComponent<BoxCollider>();
+        target.transform.rotation = Quaternion.Euler( 10, 40, 20 );
+        CameraTarget follow = Level.Make( "Follower" ).AddComponent<CameraTarget>();
+        follow.cameraTarget = target.transform;
+        follow.offset = new Vector3( 0, 5, -5 );
+        follow.lockRotationY = true;
+        MoveIntro intro = Level.Make( "Intro" ).AddComponent<MoveIntro>();
+        intro.cam = Level.Make( "Intro Camera" ).transform;
+        intro.camStartPos = Level.Make( "Intro Start", "Untagged", new Vector3( 0, 54.35f, 0 ) ).transform;
+        GameObject orbit = Level.Make( "Orbit" );
+        orbit.AddComponent<StopCameraOrbit>();
+        Camera lineCamera = Level.Make( "Line Camera" ).AddComponent<Camera>();
+        lineCamera.gameObject.AddComponent<VectorCam>();
+
+        Host.Frame( Level.Step );
+        Assert.Equal( new Vector3( 1, 7, -2 ), follow.transform.position );
+        Assert.Equal( new Vector3( 0, 40, 0 ), follow.transform.rotation.eulerAngles );
+        Assert.Equal( CameraClearFlags.Depth, lineCamera.clearFlags );
+        Assert.Same( lineCamera, Vector.lineCamera );
+        Level.Send( orbit, "OnCollisionStay", target );
+        Assert.True( StopCameraOrbit.cameraStop );
+        Level.Send( orbit, "OnCollisionExit", target );
+        Assert.False( StopCameraOrbit.cameraStop );
+        Assert.Equal( 54.15f, intro.cam.position.y, 3 );
+        Level.Run( 10 );
+        Assert.InRange( intro.cam.position.y, 34.35f, 34.6f );
+    }
+
+    [Fact]
+    public void AnEvilMarbleRoamsUntilItSeesThePlayerThenChasesAndStopsInTheVoid()
+    {
+        Level level = new Level();
+        level.Begin();
+        GameObject evil = Level.Body( Level.Make( "Evil", "EvilMarbles", new Vector3( 0, 0.185f, -5 ) ) );
+        EvilMarbleMover mover = evil.AddComponent<EvilMarbleMover>();
+        mover.goodMarble = level.marble.transform;
+        mover.snapDirection = EvilMarbleMover.SnapDir.toward;
+        GameObject wall = Level.Make( "Wall", "Untagged", new Vector3( 0, 0.5f, -2.5f ) );
+        wall.AddComponent<BoxCollider>().size = new Vector3( 10, 1, 1 );
+        Level.Send( evil, "OnCollisionEnter", level.floor );
+        Host.Frame( Level.Step );
+        Vector3 roam = evil.rigidbody.velocity;
+        Assert.True( roam.magnitude > 0 && roam.magnitude <= 5 && ( roam.x == 0 || roam.z == 0 ) );
+
+        wall.active = false;
+        evil.rigidbody.velocity = Vector3.zero;
+        Vector3 toPlayer = ( level.marble.transform.position - evil.transform.position ).normalized;
+        Host.Frame( Level.Step );
+        Assert.Equal( toPlayer * 10, evil.rigidbody.velocity );
+
+        GameObject chasm = Level.Make( "Chasm", "DeathCollider" );
+        chasm.AddComponent<BoxCollider>();
+        Level.Send( evil, "OnTriggerEnter", chasm );
+        evil.rigidbody.velocity = Vector3.zero;
+        Host.Frame( Level.Step );
+        Assert.Equal( Vector3.zero, evil.rigidbody.velocity );
+    }
+}
