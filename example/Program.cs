@@ -51,14 +51,14 @@ checkpoint.touchMessage = "Off you go";
 new GameObject( "Game GUI" ).AddComponent<GameGUI>();
 
 float delta = 0.02f;
-int frame = 0;
 Action report = () => Console.WriteLine( "{0,5:F2} s  marble {1}  screen: {2}", Time.time, marble.transform.position,
     string.Join( " | ", Host.screen.Select( shown => shown.Item2 ) ) );
 
 Host.Frame( delta );
+report();
 marble.SendMessage( "OnCollisionEnter", new Collision( floor.collider ) );
 start.SendMessage( "OnTriggerEnter", marble.collider );
-for( ; frame < 10; frame++ )
+for( int frame = 1; frame <= 10; frame++ )
     Host.Frame( delta );
 report();
 
@@ -67,7 +67,7 @@ Host.Tilt( new Vector3( 0, 0, -1 ) );
 Host.Tap();
 Host.Frame( delta );
 Host.Tilt( new Vector3( 0.05f, 0, -1 ) );
-for( frame = 1; frame <= 100; frame++ )
+for( int frame = 1; frame <= 100; frame++ )
 {
     Host.Frame( delta );
     if( frame % 10 == 0 )

@@ -29,11 +29,6 @@ namespace UnityEngine
         {
             return new Vector2( v.x, v.y );
         }
-
-        public override string ToString()
-        {
-            return string.Format( "({0:F1}, {1:F1})", x, y );
-        }
     }
 
     public struct Vector3
@@ -277,11 +272,6 @@ namespace UnityEngine
             Vector3 t = Vector3.Cross( u, v ) * 2;
             return v + t * q.w + Vector3.Cross( u, t );
         }
-
-        public override string ToString()
-        {
-            return eulerAngles.ToString();
-        }
     }
 
     // Row-major; its array is never changed after construction, so copies stay independent.
@@ -298,8 +288,6 @@ namespace UnityEngine
         {
             get { return m == null ? ( row == column ? 1 : 0 ) : m[row * 4 + column]; }
         }
-
-        public static Matrix4x4 identity { get { return new Matrix4x4( null ); } }
 
         public static Matrix4x4 operator *( Matrix4x4 a, Matrix4x4 b )
         {
