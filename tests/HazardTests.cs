@@ -4,14 +4,6 @@ using Xunit;
 
 public class HazardTests
 {
-    static GameObject Box( string name, Vector3 centre, Vector3 size )
-    {
-        GameObject box = Level.Make( name, "Floor", centre );
-        box.AddComponent<BoxCollider>();
-        box.transform.localScale = size;
-        return box;
-    }
-
     static GameObject Player( Vector3 at )
     {
         GameObject player = Level.Body( Level.Make( "Marble", "Player", at ) );
@@ -39,8 +31,8 @@ public class HazardTests
     public void ATubeWalkerStepsTileByTileOnFloorAroundWallsAndStopsToLook()
     {
         Level.Reset();
-        Box( "Tiles", new Vector3( 0, -0.5f, 0 ), new Vector3( 5, 1, 5 ) );
-        Box( "Wall", new Vector3( 1, 0.5f, 0 ), Vector3.one );
+        Level.Box( "Tiles", new Vector3( 0, -0.5f, 0 ), new Vector3( 5, 1, 5 ) );
+        Level.Box( "Wall", new Vector3( 1, 0.5f, 0 ), Vector3.one );
         EvilTubeMover walker = Walker( new Vector3( 0, 0.05f, 0 ), Player( new Vector3( 30, 0.185f, 0 ) ) );
         Vector3 last = walker.transform.position;
         int steps = 0;
@@ -66,7 +58,7 @@ public class HazardTests
     public void ATubeWalkerJumpsAtAPlayerItSeesOnItsLevelAndLands()
     {
         Level.Reset();
-        Box( "Tiles", new Vector3( 0, -0.5f, 0 ), new Vector3( 9, 1, 1 ) );
+        Level.Box( "Tiles", new Vector3( 0, -0.5f, 0 ), new Vector3( 9, 1, 1 ) );
         GameObject player = Player( new Vector3( 30, 0.185f, 0 ) );
         GameObject sightSwitch = Level.Make( "Sight Switch" );
         sightSwitch.AddComponent<TurnOffFloobSight>();
@@ -90,8 +82,8 @@ public class HazardTests
     public void ATubeWalkerThatJumpsWhereThereIsNoFloorFallsAndStops()
     {
         Level.Reset();
-        Box( "Tile", new Vector3( 0, -0.5f, 0 ), Vector3.one );
-        Box( "Far Tile", new Vector3( 3, -0.5f, 0 ), new Vector3( 0.4f, 1, 1 ) );
+        Level.Box( "Tile", new Vector3( 0, -0.5f, 0 ), Vector3.one );
+        Level.Box( "Far Tile", new Vector3( 3, -0.5f, 0 ), new Vector3( 0.4f, 1, 1 ) );
         EvilTubeMover walker = Walker( new Vector3( 0, 0.05f, 0 ), Player( new Vector3( 2.1f, 0.185f, 0 ) ) );
         Level.Run( 4 );
         Assert.False( walker.enabled );
@@ -333,7 +325,7 @@ public class HazardTests
     public void CrashSoundsPlayForTheirTagAndLoopsStopWhenTheContactEnds()
     {
         Level.Reset();
-        GameObject floor = Box( "Floor", Vector3.zero, Vector3.one );
+        GameObject floor = Level.Box( "Floor", Vector3.zero, Vector3.one );
         GameObject wall = Level.Make( "Wall", "Wall" );
         wall.AddComponent<BoxCollider>();
         AudioClip clip = new AudioClip();
@@ -349,7 +341,7 @@ public class HazardTests
         }
         Level.Send( players[0].gameObject, "OnCollisionEnter", wall );
         Assert.Empty( Host.Played( players[0].audio ) );
-        Level.Send( players[0].gameObject, "OnCollisionEnter", Box( "Other Floor", Vector3.zero, Vector3.one ) );
+        Level.Send( players[0].gameObject, "OnCollisionEnter", Level.Box( "Other Floor", Vector3.zero, Vector3.one ) );
         Level.Send( players[0].gameObject, "OnTriggerEnter", floor );
         Assert.Equal( new[] { clip, clip }, Host.Played( players[0].audio ) );
         Assert.False( players[0].audio.isPlaying );

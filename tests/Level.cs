@@ -19,9 +19,7 @@ class Level
         Reset();
         if( vibration )
             PlayerPrefs.SetInt( "VibLevel", 1 );
-        floor = Make( "Floor", "Floor", new Vector3( 0, -0.5f, 0 ) );
-        floor.AddComponent<BoxCollider>();
-        floor.transform.localScale = new Vector3( 20, 1, 20 );
+        floor = Box( "Floor", new Vector3( 0, -0.5f, 0 ), new Vector3( 20, 1, 20 ) );
         shards = Enumerable.Range( 0, shardCount ).Select( i => Body( Make( "Shard", "Shard", new Vector3( 0, 0.185f, 0 ) ) ) ).ToArray();
 
         marble = Body( Make( "Marble", "Player", new Vector3( 0, 0.185f, 0 ) ) );
@@ -105,6 +103,15 @@ class Level
         GameObject go = new GameObject( name ) { tag = tag };
         go.transform.position = position;
         return go;
+    }
+
+    // A floor-tagged box.
+    public static GameObject Box( string name, Vector3 centre, Vector3 size )
+    {
+        GameObject box = Make( name, "Floor", centre );
+        box.AddComponent<BoxCollider>();
+        box.transform.localScale = size;
+        return box;
     }
 
     public static GameObject Body( GameObject go )
