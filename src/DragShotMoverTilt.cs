@@ -714,9 +714,7 @@ public class DragShotMoverTilt : MonoBehaviour {
 			
 			foreach(GameObject obj in shards){
 				obj.rigidbody.isKinematic = false;
-				// The centre passed is a direction, not a world point, so the explosion origin is
-				// near world zero offset by it.
-				obj.rigidbody.AddExplosionForce(6150, collision.gameObject.transform.position - transform.position, 5, 2);
+				obj.rigidbody.AddExplosionForce(6150, collision.gameObject.transform.position, 5, 2);
 			}
 
 		}
@@ -777,7 +775,7 @@ public class DragShotMoverTilt : MonoBehaviour {
 				Time.timeScale = 0.4f;
 				foreach(GameObject obj in shards){
 					obj.rigidbody.isKinematic = false;
-					obj.rigidbody.AddExplosionForce(6150, collision.gameObject.transform.position - transform.position, 5, 2);
+					obj.rigidbody.AddExplosionForce(6150, collision.gameObject.transform.position, 5, 2);
 				}
 			}
 			if(marbleState == 1){

@@ -88,12 +88,16 @@ public class MarbleTests
     public void AFloobShattersTheMarbleWhichReformsAtTheCheckpoint()
     {
         Level level = new Level( 3 );
+        Vector3 spot = new Vector3( 9, 0.185f, 9 );
+        level.marble.transform.position = spot;
+        foreach( GameObject shard in level.shards )
+            shard.transform.position = spot;
         level.Begin();
-        GameObject floob = Level.Body( Level.Make( "Floob", "Floobs", new Vector3( 1, 0.185f, 0 ) ) );
+        GameObject floob = Level.Body( Level.Make( "Floob", "Floobs", spot + Vector3.right ) );
         Level.Send( level.marble, "OnCollisionEnter", floob );
         Host.Frame( Level.Step );
         Assert.False( level.marble.renderer.enabled );
-        Assert.All( level.shards, s => Assert.True( s.renderer.enabled && s.transform.position != new Vector3( 0, 0.185f, 0 ) ) );
+        Assert.All( level.shards, s => Assert.True( s.renderer.enabled && s.transform.position.x < spot.x ) );
         Level.Run( 3 );
         Assert.Equal( level.spawn.transform.position, level.marble.transform.position );
         Assert.True( level.marble.renderer.enabled );
