@@ -25,7 +25,7 @@ public class CameraTarget : MonoBehaviour
         if( !lockY )
             transform.position = cameraTarget.transform.position + offset;
         else
-            transform.position = new Vector3( transform.position.x + offset.x, cameraTarget.transform.position.y + offset.y, transform.position.z + offset.z );
+            transform.position = new Vector3( transform.position.x, cameraTarget.transform.position.y + offset.y, transform.position.z );
 
         // Each lock copies one Euler angle from the target and keeps the other two from the
         // camera; they run in turn, so several locks combine.

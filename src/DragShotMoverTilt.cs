@@ -355,7 +355,7 @@ public class DragShotMoverTilt : MonoBehaviour {
 			   
 			   floorCheck.collider.gameObject.tag == "Floor" &&
 			   
-			   Physics.Linecast(transform.position, transform.position + new Vector3(1,-1,-1), out floorCheck) &&
+			   Physics.Linecast(transform.position, transform.position + new Vector3(0,-1,-1), out floorCheck) &&
 			   floorCheck.collider.gameObject.tag == "Floor" 
 			   ){
 				logTimer += Time.deltaTime;
@@ -492,10 +492,12 @@ public class DragShotMoverTilt : MonoBehaviour {
 							}
 						
 							
-							audio.clip = reformSound;
-							audio.volume = SoundPlayerCrash.sfxVolume;
-							audio.loop = false;
-							audio.Play();
+							if(!spawnTested && reformTimer == 0){
+								audio.clip = reformSound;
+								audio.volume = SoundPlayerCrash.sfxVolume;
+								audio.loop = false;
+								audio.Play();
+							}
 						}
 						
 						//Move Shards into position

@@ -187,7 +187,7 @@ public class EvilMarbleMover : MonoBehaviour {
                 targetWaypoint = Mathf.CeilToInt(Random.value * 4.0f);
             }
 
-            if (!Physics.Linecast(this.transform.position, this.transform.position + new Vector3(4, -1, -4)))
+            if (!Physics.Linecast(this.transform.position, this.transform.position + new Vector3(0, -1, -4)))
             {
                 targetWaypoint = Mathf.CeilToInt(Random.value * 4.0f);
             }

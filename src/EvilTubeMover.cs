@@ -19,7 +19,7 @@ public class EvilTubeMover : MonoBehaviour
 	private Transform lookAtTransform;
 	private Quaternion lookAtRotation;
 	private RaycastHit floorPos;
-	private LayerMask floobLayer = 25;
+	private LayerMask floobLayer = 1 << 25;
 	private Vector3 oldCen;
 	private Vector3 targetCen;
 	private float startTime;
@@ -46,8 +46,8 @@ public class EvilTubeMover : MonoBehaviour
  
 	void Start()
 	 {
-		newPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
 		transform.position = resetPoint.position;
+		newPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z);
 		seeingPlayer = false;
 		landTimer = 0;
 		seenPlayer = false;
@@ -256,6 +256,12 @@ public class EvilTubeMover : MonoBehaviour
 			  audio.PlayOneShot(jumpSound, SoundPlayerCrash.sfxVolume);
   
 					}
+				   }
+				  else
+				   {
+			  seenPlayer = false;
+			  seeingPlayer = false;
+			  walking = true;
 				   }
 				 }
   

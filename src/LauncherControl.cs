@@ -38,6 +38,11 @@ public class LauncherControl : MonoBehaviour
 				{
 					launch = true;
 					timer = 0;
+
+					audio.clip = launchSound;
+					audio.volume = SoundPlayerCrash.sfxVolume;
+					audio.loop = false;
+					audio.Play();
 				}
 			}
 		}
@@ -49,19 +54,12 @@ public class LauncherControl : MonoBehaviour
 				if (launchAngle <= maxLaunchAngle)
 				{
 					launchAngle = launchAngle + launchSpeed;
-					// Lerp by Time.deltaTime moves only part of the way each step, so the ramp
-					// follows launchAngle with an eased lag.
-					transform.rotation = Quaternion.Lerp (transform.rotation, Quaternion.Euler(new Vector3(0, 0, launchAngle)), Time.deltaTime);
+					transform.rotation = Quaternion.Euler (new Vector3(0, 0, launchAngle));
 				}
 				if (launchAngle > maxLaunchAngle)
 				{
 					launched = true;
 				}
-				
-				audio.clip = launchSound;
-				audio.volume = SoundPlayerCrash.sfxVolume;
-				audio.loop = false;
-				audio.Play();
 			}
 			
 			if (launched == true)

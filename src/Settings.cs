@@ -543,9 +543,12 @@ void SaveSettings()
 
     void DoBGSettings(int backgroundChoice)
     {
-        // Finds every active GameObject in the scene, so this costs a full scene scan on each
-        // call.
-        allObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+        // Finds every active GameObject in the scene on the first call and keeps them, so objects
+        // switched off here are found again.
+        if (allObjects == null)
+        {
+            allObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+        }
         foreach (GameObject go in allObjects)
         {
             // Objects named with the BG_ prefix are switched with all their children; the Vector

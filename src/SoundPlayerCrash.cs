@@ -16,12 +16,11 @@ public class SoundPlayerCrash : MonoBehaviour
 	{
 		// Matches by the tag of the collided object's collider, so any object with that tag
 		// triggers the sound.
-		if (collision.collider.tag == collided.collider.tag)
+		if (looping == false && collision.collider.tag == collided.collider.tag)
 		{
 			audio.PlayOneShot(sound, sfxVolume);
 		}
 		
-		// For looping sounds, a one-shot and the looping clip both start on the same contact.
 		if (looping == true && collision.collider.tag == collided.collider.tag)
 		{
 			audio.clip = sound;
@@ -41,8 +40,7 @@ public class SoundPlayerCrash : MonoBehaviour
 	
 	void OnCollisionExit (Collision collision)
 	{
-		// Stops on any collision exit, whatever its tag.
-		if (looping == true)
+		if (looping == true && collision.collider.tag == collided.collider.tag)
 		{
 			audio.Stop();
 		}

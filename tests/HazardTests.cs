@@ -34,7 +34,8 @@ public class HazardTests
         Level.Box( "Tiles", new Vector3( 0, -0.5f, 0 ), new Vector3( 5, 1, 5 ) );
         Level.Box( "Wall", new Vector3( 1, 0.5f, 0 ), Vector3.one );
         EvilTubeMover walker = Walker( new Vector3( 0, 0.05f, 0 ), Player( new Vector3( 30, 0.185f, 0 ) ) );
-        Vector3 last = walker.transform.position;
+        walker.transform.position = new Vector3( 9, 0.05f, 9 );
+        Vector3 last = walker.resetPoint.position;
         int steps = 0;
         for( int i = 0; i < 1500; i++ )
         {
@@ -69,7 +70,13 @@ public class HazardTests
         Level.Run( 0.3f );
         Assert.DoesNotContain( walker.jumpSound, Host.Played( walker.audio ) );
 
+        GameObject blocker = Level.Box( "Floob Blocker", new Vector3( 2, 0.5f, 0 ), new Vector3( 0.2f, 1, 1 ) );
+        blocker.layer = 25;
         Level.Send( sightSwitch, "OnTriggerEnter", player );
+        Level.Run( 0.3f );
+        Assert.DoesNotContain( walker.jumpSound, Host.Played( walker.audio ) );
+
+        blocker.active = false;
         Level.Run( 0.5f );
         Assert.True( walker.transform.position.y > 0.3f );
         Level.Run( 0.7f );
@@ -224,7 +231,7 @@ public class HazardTests
         Assert.Empty( Host.Played( sound ) );
 
         Level.Run( 0.3f );
-        Assert.InRange( launcher.transform.rotation.eulerAngles.z, 0.1f, 30 );
+        Assert.InRange( launcher.transform.rotation.eulerAngles.z, 10, 30 );
         Assert.Contains( control.launchSound, Host.Played( sound ) );
         Level.Run( 0.4f );
         Assert.InRange( launcher.transform.rotation.eulerAngles.z, 29, 31 );
@@ -348,7 +355,7 @@ public class HazardTests
 
         Level.Send( players[1].gameObject, "OnCollisionEnter", floor );
         Assert.True( players[1].audio.isPlaying && players[1].audio.loop );
-        Level.Send( players[1].gameObject, "OnCollisionExit", wall );
+        Level.Send( players[1].gameObject, "OnCollisionExit", floor );
         Assert.False( players[1].audio.isPlaying );
 
         GameObject fall = Level.Make( "Fall" );

@@ -115,6 +115,7 @@ public class MarbleTests
     public void TheMarbleComesBackAtItsLastSafeSpotUnlessAFloobIsThere( string hazard, bool floobAtSpot, bool atCheckpoint )
     {
         Level level = new Level();
+        level.mover.reformSound = new AudioClip();
         level.Begin();
         Level.Run( 0.2f );
         level.marble.transform.position = new Vector3( 50, 0.185f, 0 );
@@ -131,6 +132,7 @@ public class MarbleTests
         Level.Run( 2 );
         Assert.Equal( atCheckpoint ? level.spawn.transform.position : new Vector3( 0, 0.185f, 0 ), level.marble.transform.position );
         Assert.Equal( 2, DragShotMoverTilt.lives );
+        Assert.Equal( hazard == "DeathCollider" ? 0 : 1, Host.Played( level.marble.audio ).Count( c => c == level.mover.reformSound ) );
     }
 
     [Fact]
@@ -243,6 +245,10 @@ public class CourseTests
         follow.cameraTarget = target.transform;
         follow.offset = new Vector3( 0, 5, -5 );
         follow.lockRotationY = true;
+        CameraTarget heightOnly = Level.Make( "Height Follower", "Untagged", new Vector3( 4, 0, 4 ) ).AddComponent<CameraTarget>();
+        heightOnly.cameraTarget = target.transform;
+        heightOnly.offset = new Vector3( 1, 5, -5 );
+        heightOnly.lockY = true;
         MoveIntro intro = Level.Make( "Intro" ).AddComponent<MoveIntro>();
         intro.cam = Level.Make( "Intro Camera" ).transform;
         intro.camStartPos = Level.Make( "Intro Start", "Untagged", new Vector3( 0, 54.35f, 0 ) ).transform;
@@ -263,6 +269,7 @@ public class CourseTests
         Assert.Equal( 54.15f, intro.cam.position.y, 3 );
         Level.Run( 10 );
         Assert.InRange( intro.cam.position.y, 34.35f, 34.6f );
+        Assert.Equal( new Vector3( 4, 7, 4 ), heightOnly.transform.position );
     }
 
     [Fact]

@@ -80,6 +80,10 @@ public class ScreenTests
         Assert.Equal( 3, Host.Played( settings.messageTone ).Count );
         settings.gameObject.SendMessage( "ApplySettings" );
         Assert.Equal( 0, QualitySettings.antiAliasing );
+        settings.SendMessage( "SetBGLevel", null );
+        settings.SendMessage( "SetBGLevel", null );
+        settings.gameObject.SendMessage( "ApplySettings" );
+        Assert.True( backgrounds.active && cloud.active && square.active );
 
         settings.defaultNameEntry.Text = "Bo";
         ( (UITextField)settings.defaultNameEntry ).Commit();
