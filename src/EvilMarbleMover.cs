@@ -172,22 +172,22 @@ public class EvilMarbleMover : MonoBehaviour {
 
 
             // if the target waypoint is off an edge, reassign
-            if (!Physics.Linecast(this.transform.position, this.transform.position + new Vector3(4, -1, 0)))
+            if (targetWaypoint == 1 && !Physics.Linecast(this.transform.position, this.transform.position + new Vector3(4, -1, 0)))
             {
                 targetWaypoint = Mathf.CeilToInt(Random.value * 4.0f);
             }
 
-            if (!Physics.Linecast(this.transform.position, this.transform.position + new Vector3(-4, -1, 0)))
+            if (targetWaypoint == 2 && !Physics.Linecast(this.transform.position, this.transform.position + new Vector3(-4, -1, 0)))
             {
                 targetWaypoint = Mathf.CeilToInt(Random.value * 4.0f);
             }
 
-            if (!Physics.Linecast(this.transform.position, this.transform.position + new Vector3(0, -1, 4)))
+            if (targetWaypoint == 3 && !Physics.Linecast(this.transform.position, this.transform.position + new Vector3(0, -1, 4)))
             {
                 targetWaypoint = Mathf.CeilToInt(Random.value * 4.0f);
             }
 
-            if (!Physics.Linecast(this.transform.position, this.transform.position + new Vector3(0, -1, -4)))
+            if (targetWaypoint == 4 && !Physics.Linecast(this.transform.position, this.transform.position + new Vector3(0, -1, -4)))
             {
                 targetWaypoint = Mathf.CeilToInt(Random.value * 4.0f);
             }
