@@ -87,19 +87,19 @@ class IsoWorld {
 				tile.z = dist;
 				// Alpha is 200-dist, so with dist capped at 200 it stays between 0 and 200; near
 				// the pointer this grid is most opaque.
-				Vector.SetColor(brushLine[i,j],(Color)new Color32(System.BitConverter.GetBytes(0)[0], System.BitConverter.GetBytes(128)[0], System.BitConverter.GetBytes(60)[0], System.BitConverter.GetBytes(200-dist)[0]));
+				Vector.SetColor(brushLine[i,j],new Color32(0, 128, 60, (byte)(200-dist)));
 				// Each grid is offset 100 from centre and moves half the distance back, so at dist
 				// 200 both layers meet on the centre line.
 				renderTile (tile.x, tile.y + 100f - tile.z/2f, i, j, 1);
 				
 				// The mirrored grid uses dist as alpha, the inverse of the first grid: it fades in
 				// as the pointer moves away.
-				Vector.SetColor(brushLine2[i,j],(Color)new Color32(System.BitConverter.GetBytes(255)[0], System.BitConverter.GetBytes(0)[0], System.BitConverter.GetBytes(128)[0], System.BitConverter.GetBytes(dist)[0]));
+				Vector.SetColor(brushLine2[i,j],new Color32(255, 0, 128, (byte)dist));
 				renderTile (tile.x, tile.y - 100f + tile.z/2f, i, j, 2);		
 			}
 		}
 		Vector2 mouse = getScreenPosition(isoMouse);
-		Vector.SetColor(brushLineMouse,(Color)new Color32(System.BitConverter.GetBytes(255)[0], System.BitConverter.GetBytes(255)[0], System.BitConverter.GetBytes(0)[0], System.BitConverter.GetBytes(128)[0]));
+		Vector.SetColor(brushLineMouse,new Color32(255, 255, 0, 128));
 		// Layer 3 falls to the else branch and draws the pointer tile.
 		renderTile(mouse.x, mouse.y , 0, 0, 3);
 	}
