@@ -10,7 +10,7 @@ public class DizzyWaypoint : MonoBehaviour
          {
         // Random.value lies in [0,1], so this yields 0 to 4; 0 only occurs when the value is
         // exactly zero.
-        targetDizzyWaypoint = Mathf.CeilToInt(Random.value*(4));
+        targetDizzyWaypoint = Mathf.CeilToInt(Random.value*4);
         Debug.Log(targetDizzyWaypoint);
          }
  
@@ -25,16 +25,16 @@ public class DizzyWaypoint : MonoBehaviour
         /// </summary>
         void OnTriggerEnter ()
          {
-        targetDizzyWaypoint = Mathf.CeilToInt(Random.value*(4));
+        targetDizzyWaypoint = Mathf.CeilToInt(Random.value*4);
         Debug.Log(targetDizzyWaypoint);
          }
  
         /// <summary>
         /// Waits a random time of up to ten seconds and has no effect after the wait.
         /// </summary>
-        System.Collections.IEnumerator DizzyTimer()
+        IEnumerator DizzyTimer()
          {
-        float randomTime = Random.value*(10);
+        float randomTime = Random.value*10;
         Debug.Log(randomTime);
         yield return new WaitForSeconds(randomTime);
          }
