@@ -221,8 +221,8 @@ public class DragShotMoverTilt : MonoBehaviour {
 			dir.y = (Input.acceleration.x - GameGUI.tiltOffSetX) * 2 + 1;
 			screenPos = Camera.main.WorldToScreenPoint(transform.position);
 			
-			attractPos.x = dir.x * screenPos.x * 1;
-			attractPos.y = dir.y * screenPos.y * 1;
+			attractPos.x = dir.x * screenPos.x;
+			attractPos.y = dir.y * screenPos.y;
 			
 			if(useMouse){
 				mouseRay = Camera.main.ScreenPointToRay(Input.mousePosition);
@@ -262,12 +262,12 @@ public class DragShotMoverTilt : MonoBehaviour {
 						
 						forceVector *= dragDistance * magMultiplier;
 					} //else not in drag area
-					int forceMultiplier1 = 1;
+					int forceMultiplier = 1;
 					if (snapDirection == SnapDir.away) {
 						// Away flips the push so the ball rolls opposite to the target point.
-						forceMultiplier1 = -1;
+						forceMultiplier = -1;
 					}
-					rigidbody.AddForce((forceMultiplier1 * (forceVector * forceMult)), forceTypeToApply);
+					rigidbody.AddForce((forceMultiplier * (forceVector * forceMult)), forceTypeToApply);
 					break;
 				case 2:
 					
@@ -296,8 +296,7 @@ public class DragShotMoverTilt : MonoBehaviour {
 						forceVector *= dragDistance * magMultiplier;
 						
 					} //else not in drag area
-					int forceMultiplier2 = 1;
-					rigidbody.AddForce((forceMultiplier2 * (forceVector * 0.6f)), forceTypeToApply);
+					rigidbody.AddForce(forceVector * 0.6f, forceTypeToApply);
 					switch(targetDizzyWaypoint){
 					case 1:
 						currentDizzy = dizzy1;
@@ -323,7 +322,7 @@ public class DragShotMoverTilt : MonoBehaviour {
 					
 					dizzyForceVector *= dragDizzyDistance * magMultiplier;
 					// Times 4 makes the wander outweigh the 0.6-scaled steering.
-					rigidbody.AddForce((forceMultiplier2 * (dizzyForceVector * 4f)), forceTypeToApply);
+					rigidbody.AddForce(dizzyForceVector * 4f, forceTypeToApply);
 					break;
 				}
 				
@@ -520,7 +519,7 @@ public class DragShotMoverTilt : MonoBehaviour {
 							renderer.enabled = true;
 							
 							rigidbody.isKinematic = false;
-							rigidbody.velocity = new Vector3(0,0,0);
+							rigidbody.velocity = Vector3.zero;
 							collider.enabled = true;
 
 							shadow.enabled = true;
@@ -585,7 +584,7 @@ public class DragShotMoverTilt : MonoBehaviour {
 							transform.position = positionHistory[1];
 							//Re-enable the light
 							ballLight.enabled = true;
-							rigidbody.velocity = new Vector3(0,0,0);
+							rigidbody.velocity = Vector3.zero;
 
 							shadow.enabled = true;
 							

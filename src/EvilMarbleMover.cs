@@ -141,15 +141,15 @@ public class EvilMarbleMover : MonoBehaviour {
                     forceVector *= dragDistance * magMultiplier;
                 }
 
-                int temp1 = 1;
+                int forceMultiplier = 1;
                 // The default away pushes opposite the target, so snapDirection must be toward for
                 // chasing.
                 if (snapDirection == SnapDir.away)
                 {
-                    temp1 = -1;
+                    forceMultiplier = -1;
                 }
 
-                rigidbody.AddForce(temp1 * forceVector, forceTypeToApply);
+                rigidbody.AddForce(forceMultiplier * forceVector, forceTypeToApply);
 
             }
         }

@@ -29,7 +29,7 @@ public class LauncherControl : MonoBehaviour
 			// counts: within 1 unit of the seat.
 			if (Vector3.Distance(new Vector3(launchSeat.transform.position.x, player1.transform.position.y, launchSeat.transform.position.z), player1.transform.position) < 1)
 			{
-				player1.rigidbody.velocity = new Vector3(0,0,0);
+				player1.rigidbody.velocity = Vector3.zero;
 				player1.transform.position = launchSeat.transform.position;
 				DragShotMoverTilt.playerControl = false;
 				timer = timer + Time.deltaTime;
