@@ -47,9 +47,8 @@ public class CameraTargetActual : MonoBehaviour
                     iTween.ShakePosition( shake.gameObject, new Vector3( 0.4f, 0.4f, 0 ), 1.0f );
                     if( willVibrate )
                         Handheld.Vibrate();
-                    // x - (0 - shake.x) is x + shake.x: only the shake object's x jitter reaches
-                    // the camera, its y is ignored.
-                    transform.position = new Vector3( cameraTarget.transform.position.x - ( 0 - shake.position.x ), cameraTarget.transform.position.y, cameraTarget.transform.position.z ) + offset;
+                    // Only the shake object's x jitter reaches the camera, its y is ignored.
+                    transform.position = new Vector3( cameraTarget.transform.position.x + shake.position.x, cameraTarget.transform.position.y, cameraTarget.transform.position.z ) + offset;
                 }
                 else
                 {
@@ -60,7 +59,7 @@ public class CameraTargetActual : MonoBehaviour
                 }
             }
 
-            transform.position = new Vector3( cameraTarget.transform.position.x - ( 0 - shake.position.x ), cameraTarget.transform.position.y, cameraTarget.transform.position.z ) + offset;
+            transform.position = new Vector3( cameraTarget.transform.position.x + shake.position.x, cameraTarget.transform.position.y, cameraTarget.transform.position.z ) + offset;
 
         }
 
@@ -82,7 +81,7 @@ public class CameraTargetActual : MonoBehaviour
                 }
 
                 // In this state the camera follows only while the shake runs, then holds still.
-                transform.position = new Vector3( cameraTarget.transform.position.x - ( 0 - shake.position.x ), cameraTarget.transform.position.y, cameraTarget.transform.position.z ) + offset;
+                transform.position = new Vector3( cameraTarget.transform.position.x + shake.position.x, cameraTarget.transform.position.y, cameraTarget.transform.position.z ) + offset;
             }
 
         }
