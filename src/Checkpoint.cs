@@ -19,13 +19,13 @@ public class Checkpoint : MonoBehaviour
  
 	void OnTriggerEnter(Collider collider)
 	 {
-	MessageHandlerGUI component = GetComponent<MessageHandlerGUI>();
+	MessageHandlerGUI mhg = GetComponent<MessageHandlerGUI>();
 		if(collider.gameObject.tag == "Player")
 		 {
 		newSpawn = spawn;
 			if(touchMessage.Length > 0)
 			 {
-			component.SendMessage(touchMessage, false);
+			mhg.SendMessage(touchMessage, false);
 			 }
 			if(isHalfway == true)
 			 {

@@ -95,7 +95,7 @@ public class EvilTubeMover : MonoBehaviour
 			startTime = startTime + (Time.deltaTime * tubeSpeed);
 			// Movement snaps a whole tile at once: with tubeSpeed 1 the position jumps to
 			// newPosition after half a second of accumulated time.
-			if(startTime > (0.5f))
+			if(startTime > 0.5f)
 			 {
 				transform.position = newPosition;
 				animation.Rewind("Walk");
@@ -204,7 +204,7 @@ public class EvilTubeMover : MonoBehaviour
 				case 5:
 				walking = false;
 				transform.rotation = Quaternion.Euler(0, 200, 0); //Stays at a diagonal slightly south-east-ish
-				shadow.transform.position = Vector3.Lerp(shadow.transform.position, new Vector3(newPosition.x, Mathf.CeilToInt(newPosition.y+moveDistance), newPosition.z), (Time.deltaTime * 2.0f));
+				shadow.transform.position = Vector3.Lerp(shadow.transform.position, new Vector3(newPosition.x, Mathf.CeilToInt(newPosition.y+moveDistance), newPosition.z), Time.deltaTime * 2.0f);
 				animation["Look"].speed = 1;
 				animation.Play("Look");
 				// landTimer is zero only on the first frame of a pause, so the look sound plays

@@ -37,7 +37,6 @@ public class Level1BGHandler : MonoBehaviour {
 			renderer.material.mainTextureOffset = new Vector2(0f, offset);
 		}
 
-		float tempScale;
 		float tempRandScale;
 		foreach(GameObject obj in clouds){
 			// Per-frame step, so drift speed depends on frame rate.

@@ -46,7 +46,7 @@ public class NoiseParticles : MonoBehaviour {
 			{
 				// Both sines divide by width, so this relies on width equalling height for a
 				// symmetric pattern.
-				int ncolor = imgProc.ConvertRGBtoHex(1,Mathf.CeilToInt(50f+50f*Mathf.Sin(Mathf.PI*(float)j/(float)width)),127,Mathf.CeilToInt(255f*Mathf.Sin(Mathf.PI*(float)i/(float)width)));
+				int ncolor = imgProc.ConvertRGBtoHex(1,Mathf.CeilToInt(50f+50f*Mathf.Sin(Mathf.PI*j/width)),127,Mathf.CeilToInt(255f*Mathf.Sin(Mathf.PI*i/width)));
 				particles[cnt++] = new nparticle(j,i, ncolor);
 				
 			}
@@ -147,10 +147,8 @@ public class NoiseParticles : MonoBehaviour {
 		}
 		
 		public int ConvertRGBtoHex(int a, int r, int g, int b){
-			int c;
 			// Each channel is masked to 8 bits, so values above 255 wrap rather than clamp.
-			c =(a&0xff) << 24 | (r&0xff) << 16 | (g&0xff) << 8 | (b&0xff);
-			return c;
+			return (a&0xff) << 24 | (r&0xff) << 16 | (g&0xff) << 8 | (b&0xff);
 		}
 		
 		public void scaleBrightness(int[] src, int[] dst, int  w, int  h, float  s)
